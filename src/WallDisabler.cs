@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no fields or methods, so adding it changes no behaviour.
+/// </summary>
+public class WallDisabler : MonoBehaviour {}
