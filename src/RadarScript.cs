@@ -109,8 +109,8 @@ public class RadarScript : MonoBehaviour
             rect.anchorMin = position;
             rect.anchorMax = position;
             rect.anchoredPosition = new Vector2(0.5f, 0.5f);
-            // ExitStation indexes this two-character string, so it must be 0 or 1.
-            rect.GetComponentInChildren<Text>().text = "YZ"[crate.ExitStation].ToString();
+            // The same station letter as the crate and its outlet.
+            rect.GetComponentInChildren<Text>().text = "WXYZ"[crate.ExitStation].ToString();
         }
     }
 }
