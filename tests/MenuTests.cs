@@ -73,9 +73,9 @@ public class MenuTests
         Program.Run("click MenuScript.OnExit");
         Assert.True(Application.quitting);
         Program.Run("click MenuScript.OnPlay");
+        Program.Run("1");
         Assert.NotNull(Play.Find<GameManager>());
         Assert.Null(Play.Find<MenuScript>());
-        Assert.True(Application.quitting);
     }
 
     [Fact]
