@@ -26,10 +26,10 @@ public static class Scenes
     {
         return new List<LevelData>
         {
-            Level("Level1", -6, 0, Round(Crate(CrateData.CrateType.Normal, 0, 0), Crate(CrateData.CrateType.Fat, 1, 1)),
+            Level("Level1", -6, 0, Round(Crate(CrateData.CrateType.Fat, 1, 1), Crate(CrateData.CrateType.Normal, 0, 0)),
                 Round(Crate(CrateData.CrateType.Tall, 2, 1)), Round(Crate(CrateData.CrateType.Normal, 3, 0)), Round(), Round()),
             Level("Level2", -4, 0, Round(Crate(CrateData.CrateType.Normal, 0, 0)), Round(), Round()),
-            Level("Level3", -4, 0, Round(Crate(CrateData.CrateType.Fat, 2, 0), Crate(CrateData.CrateType.Tall, 3, 1)), Round(), Round(), Round()),
+            Level("Level3", -4, 2, Round(Crate(CrateData.CrateType.Fat, 2, 0), Crate(CrateData.CrateType.Tall, 3, 1)), Round(), Round(), Round()),
         };
     }
 

@@ -15,8 +15,8 @@ public class CrateTests
         Program.Run("20");
         CrateScript crate = Play.Find<CrateScript>();
         Assert.InRange(manager.crateTimeRemaining, 9.6f, 10);
-        Assert.Equal("NormalCrate", crate.name);
-        Assert.Equal((0, 0), (crate.ExitStation, crate.ExitRound));
+        Assert.Equal("FatCrate", crate.name);
+        Assert.Equal((1, 1), (crate.ExitStation, crate.ExitRound));
         Assert.Equal(0, crate.transform.rotation.eulerAngles.y % 90, 2);
         Assert.Equal(inlet.inletConveyor, crate.transform.parent);
         Assert.InRange(crate.transform.position.x, 0.1f, 5.9f);

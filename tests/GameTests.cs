@@ -6,14 +6,14 @@ public class GameTests
     [Fact]
     public void LevelStartsWithItsSceneForkliftCratesAndMusic()
     {
-        GameManager manager = Play.Level(1);
-        LevelData level = manager.levels[1];
+        GameManager manager = Play.Level(2);
+        LevelData level = manager.levels[2];
         Assert.Equal(new Vector3(level.forkliftPosition.x, 0.1f, level.forkliftPosition.y), manager.forklift.transform.position);
         Assert.Equal((0, level.NumCrates), (manager.GameRound, manager.RemainingCrates));
         Assert.InRange(manager.roundLeft, 29.9f, 30);
-        Assert.InRange(manager.crateTimeRemaining, 14.9f, 15);
+        Assert.InRange(manager.crateTimeRemaining, 9.9f, 10);
         AudioSource music = manager.forklift.GetComponent<AudioSource>();
-        Assert.Equal(manager.soundtrack[1], music.clip);
+        Assert.Equal(manager.soundtrack[0], music.clip);
         Assert.True(music.isPlaying && music.loop);
         Assert.Equal("Level", manager.levelEmpty.GetChild(0).tag);
         Assert.NotNull(Play.Find<InletScript>());
@@ -90,8 +90,10 @@ public class GameTests
         Program.Run("1 Escape");
         Assert.True(manager.InGameMenu.activeSelf);
         float roundLeft = manager.roundLeft;
-        Program.Run("10");
+        Vector3 position = manager.forklift.transform.position;
+        Program.Run("10 Vertical=1");
         Assert.Equal(roundLeft, manager.roundLeft);
+        Assert.Equal(position, manager.forklift.transform.position);
         Program.Run("1 Menu");
         Assert.False(manager.InGameMenu.activeSelf);
         Program.Run("1 Escape");
