@@ -72,7 +72,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Console.Error.WriteLine(e.InnerException.ToString().Replace("\n", " | "));
+                Console.Error.WriteLine(e.InnerException);
             }
         }
     }
