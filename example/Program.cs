@@ -13,7 +13,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class Program
 {
-    public const float FrameTime = 1f / 60;
+    private const float FrameTime = 1f / 60;
 
     private static Dictionary<string, string> shown = new Dictionary<string, string>();
     private static readonly Dictionary<CrateScript, int> crateNumbers = new Dictionary<CrateScript, int>();
@@ -94,7 +94,7 @@ public static class Program
     /// <summary>
     /// What changed on screen since the last call.
     /// </summary>
-    public static List<string> Changes()
+    private static List<string> Changes()
     {
         Dictionary<string, string> screen = Screen();
         List<string> changes = screen.Where(p => !shown.TryGetValue(p.Key, out string old) || old != p.Value).Select(p => p.Key + ": " + p.Value)
