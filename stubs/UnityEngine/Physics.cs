@@ -45,7 +45,7 @@ namespace UnityEngine
         /// </summary>
         internal bool Hit(Ray ray, out float distance)
         {
-            Vector3 min = Min, max = Min + size;
+            Vector3 min = Min, max = min + size;
             float[] origin = { ray.origin.x, ray.origin.y, ray.origin.z };
             float[] direction = { ray.direction.x, ray.direction.y, ray.direction.z };
             float[] low = { min.x, min.y, min.z };
