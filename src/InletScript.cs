@@ -51,12 +51,11 @@ public class InletScript : MonoBehaviour
             elapsedTime += Time.deltaTime;
             Vector3 position = inletConveyor.localPosition;
             Vector3 start = inletStart.localPosition;
-            // Lerp clamps at 1, so position.x eventually equals the end value exactly and the
-            // check below succeeds.
+            // Lerp clamps at 1, so the conveyor is at its end once incomingTime has passed.
             position.x = Mathf.Lerp(start.x, inletEnd.localPosition.x, elapsedTime / incomingTime);
             inletConveyor.localPosition = position;
 
-            if (position.x == inletEnd.localPosition.x) // end of movement.
+            if (elapsedTime >= incomingTime) // end of movement.
             {
                 bringingIn = false;
                 incomingCrate.SetParent(null);

@@ -21,9 +21,9 @@ public class MenuScript : MonoBehaviour
     public int numLevels = 10;
 
     /// <summary>
-    /// Already true here, so the slider handlers are never skipped.
+    /// False until Start has set the sliders, so the handlers they fire meanwhile are skipped.
     /// </summary>
-    private bool initialized = true;
+    private bool initialized = false;
 
 
     // Start is called before the first frame update

@@ -43,7 +43,7 @@ public class OutletScript : MonoBehaviour
             outletConveyor.localPosition = position;
 
             // Delivery counts toward finishing the level only when the conveyor reaches its end.
-            if (position.x == outletEnd.localPosition.x)
+            if (elapsedTime >= outgoingTime)
             {
                 takingOut = false;
                 outgoingCrate.SetParent(null);

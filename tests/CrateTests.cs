@@ -10,6 +10,7 @@ public class CrateTests
     {
         GameManager manager = Play.Level(0);
         InletScript inlet = Play.Find<InletScript>();
+        inlet.inletEnd.localPosition = new Vector3(0.1f, 0, 0);
         Program.Run("590");
         Assert.Null(Play.Find<CrateScript>());
         Program.Run("20");
@@ -43,13 +44,14 @@ public class CrateTests
     {
         GameManager manager = Play.Level(0);
         CrateScript carried = Play.Crate(0, 0, Vector3.zero);
-        CrateScript early = Play.Crate(0, 1, Play.Outlet(0) + new Vector3(0, 0, 1.2f));
+        CrateScript early = Play.Crate(0, 1, Play.Outlet(0) + new Vector3(-0.3f, 0, 1.2f));
         CrateScript other = Play.Crate(1, 0, Play.Outlet(0) - new Vector3(0, 0, 1.2f));
+        OutletScript outlet = Object.FindObjectsOfType<OutletScript>().Single(o => o.station == 0);
+        outlet.outletEnd.localPosition = new Vector3(4.1f, 0, 0);
         foreach (string line in new[] { "90 Vertical=1", "1 Raise=1", "70", "40 Vertical=-1", "90 Horizontal=-1", "70 Vertical=1", "1 Raise=1", "140" })
         {
             Program.Run(line);
         }
-        OutletScript outlet = Object.FindObjectsOfType<OutletScript>().Single(o => o.station == 0);
         Assert.True(carried == null);
         Assert.Equal(3, manager.RemainingCrates);
         Assert.Equal(new[] { early }, outlet.outQueue);

@@ -194,12 +194,12 @@ namespace UnityEngine
         public const float Rad2Deg = (float)(180 / Math.PI);
 
         /// <summary>
-        /// t is clamped to 0..1, and 1 gives b exactly.
+        /// t is clamped to 0..1.
         /// </summary>
         public static float Lerp(float a, float b, float t)
         {
             t = Math.Clamp(t, 0, 1);
-            return a * (1 - t) + b * t;
+            return a + (b - a) * t;
         }
 
         public static float Atan2(float y, float x)
