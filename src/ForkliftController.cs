@@ -60,9 +60,8 @@ public class ForkliftController : MonoBehaviour
         }
 
 
-        // Despite the name, this holds the downward raycast result, true when no crate lies
-        // beneath the tines.
-        bool topClear = BottomClear();
+        // The downward raycast result, true when no crate lies beneath the tines.
+        bool bottomClear = BottomClear();
         tineKeyDelay += Time.deltaTime;
         // Keeps only the yaw each frame so collisions can never tip or roll the forklift.
         transform.rotation = Quaternion.AngleAxis(transform.rotation.eulerAngles.y, Vector3.up);
@@ -115,7 +114,7 @@ public class ForkliftController : MonoBehaviour
                 tineKeyDelay = 0;
                 // Starting a raise, or reversing a lowering, is refused while something sits under
                 // the tines.
-                if (!tinesMovingUp || topClear) // when tines move up, check for obstructions
+                if (!tinesMovingUp || bottomClear) // when tines move up, check for obstructions
                 {
 
                     if (tinesMoving)
@@ -157,7 +156,7 @@ public class ForkliftController : MonoBehaviour
         }
 
         // Lowering onto a crate below turns the tines back up from their current height.
-        if (tinesMoving == true && tinesMovingUp == false && !topClear) // reverse direction of tines if blocked from top
+        if (tinesMoving == true && tinesMovingUp == false && !bottomClear) // reverse direction of tines if blocked from top
         {
             tinesMovingUp = true;
             tinesTime = tinesMoveTime - tinesTime;
