@@ -36,10 +36,10 @@ public class UIUpdater : MonoBehaviour
         BlockedPanel.SetActive(GameManager.Instance.EntryBlocked);
         // Icons are marked from the end of the array. With 5 icons and 2 lost, indices 3 and 4 get
         // the lost sprite. More losses than icons clamps to 0, so every icon is marked.
-        var damagedBoxes = LostBoxes.Length - GameManager.Instance.BoxesLost;
-        if (damagedBoxes < 0)
-            damagedBoxes = 0;
-        for (int i = damagedBoxes; i < LostBoxes.Length; i++)
+        var intactBoxes = LostBoxes.Length - GameManager.Instance.BoxesLost;
+        if (intactBoxes < 0)
+            intactBoxes = 0;
+        for (int i = intactBoxes; i < LostBoxes.Length; i++)
             LostBoxes[i].sprite = LostBoxImage;
     }    
 }
